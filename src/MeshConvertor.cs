@@ -83,7 +83,7 @@ public class MeshConvertor : MonoBehaviour
             string XML_File_Name = XMLScriptPath.text;
             // Every path is wrapped in double quotes with its own quotes removed, so spaces
             // survive and no value can close its quotes early. Format fields keep only letters and
-            // digits, so "o b.j" becomes "objb" and an empty field stays empty.
+            // digits, so "o b.j" becomes "obj" and an empty field stays empty.
             string p2p_arg = "\"" + StripQuotes(XML_File_Name) + "\" \"" + StripQuotes(iFolder.text) + "\" " + KeepAlphanumeric(iFormat.text) + " \"" + StripQuotes(oFolder.text) + "\" " + KeepAlphanumeric(oFormat.text) + " \"" + StripQuotes(MeshlabServerPath) + "\" \"" + DriverLetter + "\"";
             UnityEngine.Debug.Log(tempMeshlabPath);
             UnityEngine.Debug.Log(p2p_arg);
