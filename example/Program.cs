@@ -15,7 +15,8 @@ public class Scene
 
     public Scene()
     {
-        foreach (MonoBehaviour behaviour in new MonoBehaviour[] { Canvas, Convertor })
+        MonoBehaviour[] behaviours = { Canvas, Convertor };
+        foreach (MonoBehaviour behaviour in behaviours)
         {
             foreach (FieldInfo field in behaviour.GetType().GetFields())
             {
@@ -24,8 +25,11 @@ public class Scene
                 field.SetValue(behaviour, References[field.Name]);
             }
         }
-        Canvas.GetType().GetMethod("Start", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Canvas, null);
-        Convertor.GetType().GetMethod("Start", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Convertor, null);
+        // As Unity does, Start goes out once every reference is set; it is private, so it is found by name.
+        foreach (MonoBehaviour behaviour in behaviours)
+        {
+            behaviour.GetType().GetMethod("Start", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(behaviour, null);
+        }
     }
 
     // A button's name clicks it; a field's name followed by text sets the field to the rest of the line.
