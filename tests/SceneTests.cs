@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
-using UnityEngine.UI;
 using Xunit;
 
 // The scripts read and write DefaultPath.xml in the current directory, which the tests change.
@@ -25,15 +24,13 @@ public class SceneTests : IDisposable
         Directory.Delete(folder, true);
     }
 
-    private static void Click(Scene scene, string button) { ((Button)scene.References[button]).onClick.Invoke(); }
-
     [Fact]
     public void EmailButtonShowsThenHidesThePanel()
     {
         Scene scene = new Scene();
-        Click(scene, "Button_Email");
+        scene.Type("Button_Email");
         Assert.True(scene.Canvas.Function_Email.active);
-        Click(scene, "Button_Email");
+        scene.Type("Button_Email");
         Assert.False(scene.Canvas.Function_Email.active);
     }
 
@@ -54,7 +51,7 @@ public class SceneTests : IDisposable
     {
         Scene scene = new Scene();
         foreach (string line in new[] { "iFolder in", "oFolder out", "iFormat", "oFormat stl", "serverPath server", "XMLScriptPath a.mlx" }) scene.Type(line);
-        Click(scene, "SavePath_button");
+        scene.Type("SavePath_button");
 
         MeshConvertor convertor = new Scene().Convertor;
         Assert.Equal(new[] { "in", "out", "", "stl", "server", "a.mlx", "server" },
@@ -74,8 +71,8 @@ public class SceneTests : IDisposable
         Scene scene = new Scene();
         foreach (string line in new[] { "iFolder " + folder + "/in\"put", "iFormat .o b.j", "oFolder " + output, "oFormat p-l y", "serverPath " + server, "XMLScriptPath a.mlx" }) scene.Type(line);
         // The server folder is read at Start, so it takes a save and a new start.
-        Click(scene, "SavePath_button");
-        Click(new Scene(), "run_button");
+        scene.Type("SavePath_button");
+        new Scene().Type("run_button");
 
         Assert.True(Directory.Exists(output));
         for (int i = 0; i < 100 && !File.Exists(record); i++) Thread.Sleep(100);
