@@ -79,7 +79,9 @@ public class MeshConvertor : MonoBehaviour
         try
         {
             string DriverLetter = @"Poisson";
-            string tempMeshlabPath = string.Format(MeshlabServerPath);
+            // Read at each click, so an edited server folder is used without a restart.
+            MeshlabServerPath = serverPath.text;
+            string tempMeshlabPath = MeshlabServerPath;
             string XML_File_Name = XMLScriptPath.text;
             // Every path is wrapped in double quotes with its own quotes removed, so spaces
             // survive and no value can close its quotes early. Format fields keep only letters and
@@ -97,9 +99,13 @@ public class MeshConvertor : MonoBehaviour
             // first.
             process.Start();
         }
-        catch (UnityException e)
+        catch (System.Exception e)
         {
             UnityEngine.Debug.Log("Error Ply 2 Obj!!!");
+        }
+        finally
+        {
+            if (process != null) process.Dispose();
         }
     }
 

@@ -70,9 +70,7 @@ public class SceneTests : IDisposable
         string output = Path.Combine(folder, "out", "new");
         Scene scene = new Scene();
         foreach (string line in new[] { "iFolder " + folder + "/in\"put", "iFormat .o b.j", "oFolder " + output, "oFormat p-l y", "serverPath " + server, "XMLScriptPath a.mlx" }) scene.Type(line);
-        // The server folder is read at Start, so it takes a save and a new start.
-        scene.Type("SavePath_button");
-        new Scene().Type("run_button");
+        scene.Type("run_button");
 
         Assert.True(Directory.Exists(output));
         for (int i = 0; i < 100 && !File.Exists(record); i++) Thread.Sleep(100);
