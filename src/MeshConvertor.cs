@@ -50,7 +50,6 @@ public class MeshConvertor : MonoBehaviour
         Screen.SetResolution(520, 410, false);
         run_button.onClick.AddListener(Invoke_MeshConvertor_UI);
         SavePath_button.onClick.AddListener(UpdatePathToXMLFile);
-        string raw_current_directory = System.Environment.CurrentDirectory;
         iFolder.text = @"D:\Desktop\OneKeyShoes\ExportedObj";
         oFolder.text = @"D:\Desktop\Poisson";
         iFormat.text = "obj";
