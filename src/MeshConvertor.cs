@@ -80,18 +80,17 @@ public class MeshConvertor : MonoBehaviour
             string DriverLetter = @"Poisson";
             // Read at each click, so an edited server folder is used without a restart.
             MeshlabServerPath = serverPath.text;
-            string tempMeshlabPath = MeshlabServerPath;
             string XML_File_Name = XMLScriptPath.text;
             // Every path is wrapped in double quotes with its own quotes removed, so spaces
             // survive and no value can close its quotes early. Format fields keep only letters and
             // digits, so "o b.j" becomes "obj" and an empty field stays empty.
             string p2p_arg = "\"" + StripQuotes(XML_File_Name) + "\" \"" + StripQuotes(iFolder.text) + "\" " + KeepAlphanumeric(iFormat.text) + " \"" + StripQuotes(oFolder.text) + "\" " + KeepAlphanumeric(oFormat.text) + " \"" + StripQuotes(MeshlabServerPath) + "\" \"" + DriverLetter + "\"";
-            UnityEngine.Debug.Log(tempMeshlabPath);
+            UnityEngine.Debug.Log(MeshlabServerPath);
             UnityEngine.Debug.Log(p2p_arg);
             process = new Process();
             // The batch file is found relative to this folder, so MeshConvertor.bat must sit in
             // the MeshLab server folder.
-            process.StartInfo.WorkingDirectory = tempMeshlabPath;
+            process.StartInfo.WorkingDirectory = MeshlabServerPath;
             process.StartInfo.FileName = "MeshConvertor.bat";
             process.StartInfo.Arguments = p2p_arg;
             // Start returns without waiting, so a second click launches a second run alongside the
