@@ -28,8 +28,6 @@ namespace UnityEngine
         public static void Log(object message) { Console.WriteLine(message); }
     }
 
-    public class UnityException : Exception { }
-
     public class HideInInspector : Attribute { }
 }
 
